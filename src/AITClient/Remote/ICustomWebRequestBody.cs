@@ -1,0 +1,9 @@
+using System.Net;
+
+namespace com.garreza.aiutino.apiclient.Remote
+{
+    interface ICustomWebRequestBody
+    {
+        byte[] applyToAndGetContent(HttpWebRequest wr);
+    }
+}
