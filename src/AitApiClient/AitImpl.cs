@@ -152,7 +152,7 @@ namespace com.garreza.aiutino.apiclient
                 {
                     userName = _userName,
                     userPass = _password
-                }, exceptionFactory: SessionLoginException.Factory).token;
+                }, commonStatusExceptions: SessionLoginException.Factory).token;
 
                 apiClient.SESSION_TOKEN = token;
             }
@@ -283,7 +283,7 @@ namespace com.garreza.aiutino.apiclient
             public void deleteActivity(string activityId)
             {
                 if (activityId == null) { throw new ArgumentNullException(nameof(activityId)); }
-                Session.apiClient.CallApi<VoidResponse>($"/activities/{activityId}", method: "DELETE");
+                Session.apiClient.CallApi<VoidResponse>($"/activities/{activityId}", httpMethod: "DELETE");
             }
         }
     }

@@ -16,6 +16,8 @@ namespace com.garreza.aiutino.apiclient
 
         IDownloadDocument getSource();
         IDownloadDocument getResult();
+
+        public interface IPaginatedDocuments : IPaginatedItems<IDocument> { }
     }
 
     public enum DocumentStatus

@@ -39,5 +39,7 @@ namespace com.garreza.aiutino.apiclient
         {
             string ActivityId { get; set; }
         }
+
+        public interface IPaginatedActivities : IPaginatedItems<IActivity> { }
     }
 }

@@ -1,3 +1,4 @@
+using com.garreza.aiutino.apiclient.Remote;
 using com.garreza.aiutino.apiclient.Remote.Models;
 using System;
 using System.Collections.Generic;
