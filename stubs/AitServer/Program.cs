@@ -42,7 +42,7 @@ api.MapPost("/auth/login", (LoginRequest login) =>
 {
     if (login.UserName != userName) { return error(404, "USER_NOT_FOUND", $"User {login.UserName} not found"); }
     if (login.UserPass != password) { return error(401, "WRONG_PASSWORD", $"Wrong password for user {login.UserName}"); }
-    var token = Guid.NewGuid().ToString("N");
+    var token = newId();
     tokens.Add(token);
     return Results.Ok(new { token });
 });
