@@ -3,6 +3,7 @@ using com.garreza.aiutino.apiclient.Remote.Exceptions;
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Text;
 using Xunit;
 
@@ -45,7 +46,10 @@ namespace com.garreza.aiutino.apiclient.Tests
         {
             Assert.Equal(new[] { "wf-1", "wf-2" }, session.getWorkflows().Select(w => w.Id));
             Assert.Equal("Contracts", session.getWorkflow("wf-2").Name);
-            Assert.Throws<AitObjectNotFoundException>(() => session.getWorkflow("wf-none"));
+            for (var i = 0; i < 20; i++) { Assert.Throws<AitObjectNotFoundException>(() => session.getWorkflow("wf-none")); }
+            // Each 404's response is released: no connection to the server is left open for it
+            Assert.InRange(IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections()
+                .Count(c => c.RemoteEndPoint.Port == server.Port && c.State == TcpState.Established), 0, 5);
         }
 
         [Fact]
@@ -155,6 +159,7 @@ namespace com.garreza.aiutino.apiclient.Tests
 
             var source = document.getSource();
             Assert.Equal(("source.txt", "TXT", "to be processed"), (source.FileName, source.Type, source.getContentAsUTF8String()));
+            Assert.Equal("my notes-1_result.json", upload(activity, "my notes-1.txt", "spaces and a hyphen").getResult().FileName);
             var result = document.getResult();
             Assert.Equal(DocumentType.JSON, result.TypeEnum());
             Assert.Contains("\"size\":15", result.getContentAsUTF8String());

@@ -45,7 +45,7 @@ namespace com.garreza.aiutino.apiclient.Remote
 
 			if (r is ISessionContainer s)
 				s.Session = Session;
-			else if (r is System.Collections.Generic.IList<ISessionContainer> l)
+			else if (r is System.Collections.Generic.IEnumerable<ISessionContainer> l)
 				foreach (var s2 in l)
 					s2.Session = Session;
 
@@ -55,7 +55,7 @@ namespace com.garreza.aiutino.apiclient.Remote
         public DownloadDocumentImpl DownloadAttachment(string apiPath, object bodyContent = null, string httpMethod = null,
 			IHttpResponseExceptionFactory commonStatusExceptions = null, params object[] urlPathParams)
         {
-			var webResp = CallApiGetResponse(apiPath, bodyContent, httpMethod, commonStatusExceptions: commonStatusExceptions ?? HttpResponseExceptionFactoryBase.Instance,
+			using var webResp = CallApiGetResponse(apiPath, bodyContent, httpMethod, commonStatusExceptions: commonStatusExceptions ?? HttpResponseExceptionFactoryBase.Instance,
 				urlPathParams: urlPathParams);
 
 			string fileName = null;
@@ -64,9 +64,9 @@ namespace com.garreza.aiutino.apiclient.Remote
 				var cds = webResp.Headers.GetValues("Content-Disposition").ToArray();
 				if (cds.Length > 0)
 				{
-					var groups = Regex.Match(cds[0], "filename=\"?([\\w\\.]*)\"?").Groups;
+					var groups = Regex.Match(cds[0], "filename=\"?([^\";]+)\"?").Groups;
 					if (groups.Count == 2)
-						fileName = groups[1].Value;
+						fileName = Path.GetFileName(groups[1].Value);
 				}
 			}
 
@@ -80,7 +80,11 @@ namespace com.garreza.aiutino.apiclient.Remote
 
 		public string CallApi(string apiPath, object bodyContent = null, string httpMethod = null,
 			IHttpResponseExceptionFactory commonStatusExceptions = null, params object[] urlPathParams) 
-			=> new StreamReader(CallApiGetResponse(apiPath, bodyContent, httpMethod, commonStatusExceptions, urlPathParams).GetResponseStream()).ReadToEnd();
+		{
+			using var webResp = CallApiGetResponse(apiPath, bodyContent, httpMethod, commonStatusExceptions, urlPathParams);
+			using var reader = new StreamReader(webResp.GetResponseStream());
+			return reader.ReadToEnd();
+		}
 
 		private WebResponse CallApiGetResponse(string apiPath, object bodyContent = null, string httpMethod = null,
 			IHttpResponseExceptionFactory commonStatusExceptions = null, params object[] urlPathParams)
@@ -130,7 +134,10 @@ namespace com.garreza.aiutino.apiclient.Remote
 
 				var exAit = Remote.Exceptions.ServerWellKnownException.TryParse(wex.Response, commonStatusExceptions);
 				if (exAit != null)
+				{
+					wex.Response.Dispose();
 					throw exAit;
+				}
 
 				throw;
 			}
@@ -141,7 +148,7 @@ namespace com.garreza.aiutino.apiclient.Remote
 			var wr = WebRequest.Create(ENDPOINT + uri);
             wr.Method = "GET";
             var rawResponse = wr.GetResponse();
-            return wr.GetResponse().GetResponseStream();
+            return rawResponse.GetResponseStream();
         }
 
 		public static int CopyStreamToEnd(Stream input, Stream output) 
