@@ -252,7 +252,7 @@ namespace com.garreza.aiutino.apiclient
                 {
                     throw new AitClientInvalidParameterException(nameof(Id), Id, "Missing id. A new Workflow instance can't be updated");
                 }
-                Session.apiClient.CallApi<VoidResponse>("/workflows/" + this.Id, this, "PUT");
+                Session.apiClient.CallApi<VoidResponse>("/workflows/" + this.Id, this, AitHttpMethods.PUT);
             }
 
             public IActivity.IPaginatedActivities getActivities() => new ActivitiesInWorkFlow(this);
@@ -283,7 +283,7 @@ namespace com.garreza.aiutino.apiclient
             public void deleteActivity(string activityId)
             {
                 if (activityId == null) { throw new ArgumentNullException(nameof(activityId)); }
-                Session.apiClient.CallApi<VoidResponse>($"/activities/{activityId}", httpMethod: "DELETE");
+                Session.apiClient.CallApi<VoidResponse>($"/activities/{activityId}", httpMethod: AitHttpMethods.DELETE);
             }
         }
     }
