@@ -18,8 +18,7 @@ namespace com.garreza.aiutino.apiclient
             
 			foreach (var kv in typesMap)
 			{
-				var l = kv.Value;
-				foreach (var ct in l)
+				foreach (var ct in kv.Value)
 				{
 					if (ct.extension.Equals(extension, StringComparison.OrdinalIgnoreCase))
 						return ct.contentType;
@@ -35,8 +34,7 @@ namespace com.garreza.aiutino.apiclient
 
 			foreach (var kv in typesMap)
 			{
-				var l = kv.Value;
-				foreach (var ct in l)
+				foreach (var ct in kv.Value)
 				{
 					if (ct.contentType.Equals(contentType, StringComparison.OrdinalIgnoreCase))
 						return kv.Key;
@@ -54,8 +52,7 @@ namespace com.garreza.aiutino.apiclient
                 extension = fileNameOrExtension;
             foreach (var kv in typesMap)
             {
-                var l = kv.Value;
-                foreach (var ct in l)
+                foreach (var ct in kv.Value)
                 {
                     if (ct.extension.Equals(extension, StringComparison.OrdinalIgnoreCase))
                         return kv.Key;

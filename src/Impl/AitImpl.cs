@@ -148,13 +148,11 @@ namespace com.garreza.aiutino.apiclient
 
             private void loginAndSetToken()
             {
-                string token = apiClient.CallApi<LoginResponse>("/auth/login", new LoginRequest
+                apiClient.SESSION_TOKEN = apiClient.CallApi<LoginResponse>("/auth/login", new LoginRequest
                 {
                     userName = _userName,
                     userPass = _password
                 }, commonStatusExceptions: SessionLoginException.Factory).token;
-
-                apiClient.SESSION_TOKEN = token;
             }
         }
 

@@ -124,8 +124,7 @@ namespace com.garreza.aiutino.apiclient.Remote
 				else if (string.Equals("POST", wr.Method, StringComparison.InvariantCultureIgnoreCase))
 					wr.ContentLength = 0;
 
-				var rawResponse = wr.GetResponse();
-				return rawResponse;
+				return wr.GetResponse();
 			}
 			catch (WebException wex)
 			{
@@ -147,8 +146,7 @@ namespace com.garreza.aiutino.apiclient.Remote
         {
 			var wr = WebRequest.Create(ENDPOINT + uri);
             wr.Method = "GET";
-            var rawResponse = wr.GetResponse();
-            return rawResponse.GetResponseStream();
+            return wr.GetResponse().GetResponseStream();
         }
 
 		public static int CopyStreamToEnd(Stream input, Stream output) 
