@@ -9,7 +9,7 @@ namespace com.garreza.aiutino.apiclient.Impl.Pageable
 {
     internal class DocumentsInActivity : PageableBase<IDocument, DocumentImpl>, IDocument.IPaginatedDocuments
     {
-        public DocumentsInActivity(ActivityImpl workflow) : base(workflow.Session) { this.FilterActivity = workflow; }
+        public DocumentsInActivity(ActivityImpl activity) : base(activity.Session) { this.FilterActivity = activity; }
 
         public ActivityImpl FilterActivity { get; private set; }
         public IActivity.getDocumentsFilters Filters { get; set; }
