@@ -75,12 +75,12 @@ namespace com.garreza.aiutino.apiclient.Tests
         public void addReadAndDeleteActivities()
         {
             var workflow = session.getWorkflow("wf-1");
-            var activity = workflow.getActivity(workflow.addNewActivity("job 5").ActivityId);
-            Assert.Equal(("job 5", "wf-1"), (activity.Name, activity.WorkflowId));
+            var activity = workflow.getActivity(workflow.addNewActivity("May invoices").ActivityId);
+            Assert.Equal(("May invoices", "wf-1"), (activity.Name, activity.WorkflowId));
 
             workflow.deleteActivity(activity);
             Assert.Throws<AitObjectNotFoundException>(() => workflow.getActivity(activity.Id));
-            var id = workflow.addNewActivity("job 5 by id").ActivityId;
+            var id = workflow.addNewActivity("June invoices").ActivityId;
             workflow.deleteActivity(id);
             Assert.Throws<AitObjectNotFoundException>(() => workflow.deleteActivity(id));
             Assert.Throws<ArgumentNullException>(() => workflow.deleteActivity((IActivity)null));
